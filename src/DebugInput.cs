@@ -65,6 +65,8 @@ public class DebugInput : MonoBehaviour {
 	}
 
 	private void LoadSettings() {
+		// The pointer's Awake may not have registered it yet.
+		BlackBoard.PointerInput = FindObjectOfType<PointerInput> ();
 		LoadSetting ("PlayerMovement.movementSpeed", ref BlackBoard.PlayerMovement.movementSpeed);
 		LoadSetting ("PointerInput.arrowLength", ref BlackBoard.PointerInput.arrowLength);
 		LoadSetting ("PointerInput.sensitivity", ref BlackBoard.PointerInput.sensitivity);

@@ -97,9 +97,9 @@ public class PlayerMovement : MonoBehaviour {
 				}
 			}
 			
-		// Runs on every path, so a valid move is also left queued and an invalid one is kept for
-		// the next cell.
-		queuedDir = v;
+		// Runs on every path but no input, so a valid move is also left queued and an invalid one
+		// is kept for the next cell.
+		if(v != Vector2.zero) queuedDir = v;
 		
 		}
 	

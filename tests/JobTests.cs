@@ -187,6 +187,12 @@ public class JobTests {
 		Scene.Do ("wait 1");
 		Assert.Equal (Vector2.zero, Player.pos);
 		Assert.Equal (Vector2.zero, Player.movingDir);
+		// A turn tapped before the cell where it opens is taken there.
+		Walls ((0, 0, Vector2.right), (1, 0, Vector2.right), (1, 0, Vector2.up));
+		Scene.Do ("key RightArrow");
+		Scene.Do ("key UpArrow");
+		Scene.Do ("wait 1.5");
+		Assert.Equal (new Vector2 (1, 1), Player.pos);
 	}
 
 	[Fact]
@@ -285,6 +291,11 @@ public class JobTests {
 		Assert.Equal (20, Player.movementSpeed);
 		Assert.NotNull (Maze.GetNode (new Vector2 (0, 3)));
 		Assert.Null (Maze.GetNode (new Vector2 (0, 4)));
+		// Loaded also when the settings' Awake runs before the pointer's.
+		PlayerPrefs.SetFloat ("PointerInput.arrowLength", 3);
+		Engine.levels = new Action[] { () => { Scene.Build (); Engine.scene.Reverse (); } };
+		Engine.Load (0);
+		Assert.Equal (3, BlackBoard.PointerInput.arrowLength);
 	}
 
 	[Fact]
