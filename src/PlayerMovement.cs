@@ -37,15 +37,13 @@ public class PlayerMovement : MonoBehaviour {
 	void DoSliding() {
 		if(movingDir == Vector2.zero) return;
 		
-		Vector2 movingVector = new Vector2(movingDir.x, movingDir.y);
-		
-			Vector2 newPos = (Vector2) this.transform.position + movingVector * TrueMovementSpeed * Time.deltaTime;
-			var vector = BlackBoard.Labyrinth.GetWorldPos(pos + movingDir) - newPos;
+			Vector2 newPos = (Vector2) this.transform.position + movingDir * TrueMovementSpeed * Time.deltaTime;
+			var remaining = BlackBoard.Labyrinth.GetWorldPos(pos + movingDir) - newPos;
 			
 			// Still short of the next cell while the remaining vector points the same way on both
 			// axes; once a component flips sign the player has reached or overshot it and snaps to
 			// the cell.
-			if(vector.x < 0 == movingVector.x < 0 && vector.y < 0 == movingVector.y < 0) {
+			if(remaining.x < 0 == movingDir.x < 0 && remaining.y < 0 == movingDir.y < 0) {
 				this.transform.position = Labyrinth.AddZDimension(newPos);
 				}
 			
@@ -69,10 +67,7 @@ public class PlayerMovement : MonoBehaviour {
 		}
 	
 	void DoInput() {
-		InputDir dir = GetInputDir();
-		
-		Vector2 vector = InputDirToVector(dir);
-		Move(vector);
+		Move(InputDirToVector(GetInputDir()));
 		}
 		
 	/// <summary>
@@ -122,7 +117,7 @@ public class PlayerMovement : MonoBehaviour {
 		
 		}
 	
-	#region WASD INPUT
+	#region ARROW KEY AND POINTER INPUT
 	enum InputDir {none, up, down, left, right};
 
 	Transform moveTarget {
@@ -146,7 +141,7 @@ public class PlayerMovement : MonoBehaviour {
 		// ------------- MOUSE MOVEMENT ----------------
 		
 		// mouse moving:
-		var z = moveTarget.position - this.transform.position;
+		var offset = moveTarget.position - this.transform.position;
 		
 		float minDistance = 0.5f;
 		
@@ -156,20 +151,20 @@ public class PlayerMovement : MonoBehaviour {
 		
 		// The threshold doubles against the current motion, so the pointer must be pulled twice as
 		// far (1 unit instead of 0.5) to reverse.
-		if(z.x > minDistance * (movingDir == -Vector2.right ? 2 : 1))
+		if(offset.x > minDistance * (movingDir == -Vector2.right ? 2 : 1))
 			dirX = InputDir.right;
-		else if(z.x < -minDistance * (movingDir == Vector2.right ? 2 : 1))
+		else if(offset.x < -minDistance * (movingDir == Vector2.right ? 2 : 1))
 			dirX = InputDir.left;
 		
 		
-		if(z.y > minDistance * (movingDir == -Vector2.up ? 2 : 1))
+		if(offset.y > minDistance * (movingDir == -Vector2.up ? 2 : 1))
 			dirY = InputDir.up;
-		else if(z.y < -minDistance * (movingDir == Vector2.up ? 2 : 1))
+		else if(offset.y < -minDistance * (movingDir == Vector2.up ? 2 : 1))
 			dirY = InputDir.down;
 		
 		
 		// Puts the axis with the larger pointer offset first.
-		if(Mathf.Abs(z.x) < Mathf.Abs(z.y)) {
+		if(Mathf.Abs(offset.x) < Mathf.Abs(offset.y)) {
 			var t = dirX;
 			dirX = dirY;
 			dirY = t;
@@ -184,11 +179,7 @@ public class PlayerMovement : MonoBehaviour {
 			} 
 			
 		
-		if(dir != InputDir.none)
-		   	return dir;
-		
-		
-		return InputDir.none;
+		return dir;
 		}
 	
 	static Vector2 InputDirToVector(InputDir d) {
