@@ -37,9 +37,9 @@ public class TargetScript : MonoBehaviour {
 	}
 	
 	internal void RandomizePos() {
-		int w = BlackBoard.Labyrinth.width, w2 = BlackBoard.Labyrinth.height;
+		int width = BlackBoard.Labyrinth.width, height = BlackBoard.Labyrinth.height;
 		
-		if(w <= 1 || w2 <= 1)
+		if(width <= 1 || height <= 1)
 			return;
 		
 		// Minimum path length lowers by 0.1 on each try, so after about 110 tries any position is
@@ -49,7 +49,7 @@ public class TargetScript : MonoBehaviour {
 		// pick random position
 		do {
 			
-			pos = new Vector2(Random.Range(0, w), Random.Range(0, w2));
+			pos = new Vector2(Random.Range(0, width), Random.Range(0, height));
 			shortestPath = BlackBoard.Labyrinth.FindShortestPath(BlackBoard.PlayerMovement.pos, pos);
 			distance = shortestPath.Count;
 			
