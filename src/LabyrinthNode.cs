@@ -86,7 +86,7 @@ public class LabyrinthNode : MonoBehaviour
 		if (pos.y == 0) DownWall.SetActive(walls.downWall);
 		UpWall.SetActive(walls.upWall);
 		RightWall.SetActive(walls.rightWall);
-		GetComponentInChildren<TextMesh>().text = string.Empty + walls.number;
+		GetComponentInChildren<TextMesh>().text = walls.number.ToString ();
 		if (walls.mark) {
 			GetComponentInChildren<TextMesh>().color = Color.red;
 		}

@@ -67,8 +67,7 @@ public class PointerInput : MonoBehaviour {
 		}
 	
 	static Vector3 GetInputPos() {
-		Vector3 touch;
-		touch = Input.touchCount > 1 ? (Vector3) Input.touches[0].position : Input.mousePosition;
+		Vector3 touch = Input.touchCount > 1 ? (Vector3) Input.touches[0].position : Input.mousePosition;
 		
 		return Camera.main.ScreenToWorldPoint(touch);
 		}
